@@ -113,12 +113,15 @@ public class GameVar : MonoBehaviour {
 	}
 
 	public static void TakeShot() {
+		instance.StartCoroutine(CoroutineTakeShot());
 	}
 
 	public static void PostTwitter() {
+		Application.ExternalEval("window.open('https://twitter.com/intent/tweet?url=" + System.Uri.EscapeDataString(Application.absoluteURL) + "','_top')");
 	}
 
 	public static void PostFacebook() {
+		Application.ExternalEval("window.open('https://www.facebook.com/sharer/sharer.php?u=" + System.Uri.EscapeDataString(Application.absoluteURL) + "','_top')");
 	}
 
 	public static void ConnectGC() {
@@ -220,6 +223,7 @@ public class GameVar : MonoBehaviour {
 		}
 		musicLoop.clip = instance.menuMusic;
 		musicLoop.loop = true;
+		musicLoop.Play();
 	}
 
 	/// <summary>
@@ -254,6 +258,11 @@ public class GameVar : MonoBehaviour {
 			for ( int i = 0; i < achievements.Length; i++ ) {
 				achievements[i] = false;
 			}
+
+			r_minutes = PlayerPrefs.GetFloat("r_minutes");
+			r_secs = PlayerPrefs.GetFloat("r_secs");
+			r_mili = PlayerPrefs.GetFloat("r_mili");
+			replayCont = PlayerPrefs.GetInt("replayCont");
 		}
 
 		// Lock Orientation
@@ -264,7 +273,13 @@ public class GameVar : MonoBehaviour {
 		Screen.orientation = ScreenOrientation.AutoRotation;
 	}
 
-	public static void Save() {}
+	public static void Save() {
+		PlayerPrefs.SetFloat("r_minutes", r_minutes);
+		PlayerPrefs.SetFloat("r_secs", r_secs);
+		PlayerPrefs.SetFloat("r_mili", r_mili);
+		PlayerPrefs.SetInt("replayCont", replayCont);
+		PlayerPrefs.Save();
+	}
 
 	static GameVar instance;
 }
