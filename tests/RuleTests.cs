@@ -49,6 +49,33 @@ public class RuleTests {
 	}
 
 	[Fact]
+	public void Trophies_TurboPadsAndQuickRampsInARowGiveTheCombos () {
+		Start ();
+		SignIn ();
+		Live ();
+		Do ("wait 2");
+		Assert.DoesNotContain (16929u, GJAPI.Trophies.achieved);
+		Scene.player.transform.position = new Vector3 (0, 0.5f, 20);
+		Do ("wait 0.5");
+		Assert.DoesNotContain (16929u, GJAPI.Trophies.achieved);
+		Scene.player.transform.position = new Vector3 (0, 0.5f, 10);
+		Do ("wait 1");
+		Assert.Contains (16929u, GJAPI.Trophies.achieved);
+		Start ();
+		SignIn ();
+		Do ("send Canvas ClickPlay", "wait 2.2");
+		var controller = Get<CharacterController> (Scene.player);
+		for (int jumps = 0; jumps < 2; jumps++) {
+			Assert.True (Until (() => controller.isGrounded, 5));
+			Assert.DoesNotContain (16930u, GJAPI.Trophies.achieved);
+			Scene.ramp.transform.position = Scene.player.transform.position;
+			Do ("wait 0.1");
+			Assert.False (controller.isGrounded);
+		}
+		Assert.Contains (16930u, GJAPI.Trophies.achieved);
+	}
+
+	[Fact]
 	public void Trophies_GuestGetsNone () {
 		Start ();
 		Live ();

@@ -107,10 +107,6 @@ namespace UnityEngine {
 			Engine.objects.Add (this);
 		}
 
-		public GameObject gameObject {
-			get { return this; }
-		}
-
 		public bool activeInHierarchy {
 			get { return activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
 		}
@@ -165,10 +161,6 @@ namespace UnityEngine {
 			if (!Engine.Send (this, methodName, value)) {
 				Debug.Log ("SendMessage " + methodName + " has no receiver!");
 			}
-		}
-
-		public void SendMessage (string methodName) {
-			SendMessage (methodName, null);
 		}
 
 		/// <summary>
