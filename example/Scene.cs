@@ -8,11 +8,11 @@ using UnityEngine.UI;
 /// </summary>
 public static class Scene {
 
-	public static GameObject canvas, mainMenu, hudGame, pauseBt, pause, busted, pauseMenu;
+	public static GameObject canvas, mainMenu, hudGame, pauseBt, pause, busted;
 	public static Text timer, bustedTime, bustedRecord, fps;
 	public static Graphic buttonA, buttonB;
 	public static GameObject cameraMenu, cameraGame, bank, bankExploded, introExplosion;
-	public static GameObject player, cop1, cop2, copter, traffic, building, floor, ramp;
+	public static GameObject player, cop1, cop2, copter, traffic, ramp;
 
 	public static void Start () {
 		Engine.AddLevel ("minicity", Build);
@@ -115,8 +115,8 @@ public static class Scene {
 		Make ("MyUnityObject", Vector3.zero).AddComponent<APIKongregate> ();
 		Make ("GameJolt", Vector3.zero).AddComponent<GameJoltAPIManager> ();
 
-		floor = Box ("Floor", new Vector3 (0, -0.5f, 0), new Vector3 (200, 1, 200), "Floor", false);
-		building = Box ("Building", new Vector3 (0, 5, 90), new Vector3 (30, 10, 4), "Untagged", false);
+		GameObject floor = Box ("Floor", new Vector3 (0, -0.5f, 0), new Vector3 (200, 1, 200), "Floor", false);
+		Box ("Building", new Vector3 (0, 5, 90), new Vector3 (30, 10, 4), "Untagged", false);
 		Box ("Turbo", new Vector3 (0, 0.5f, 26), new Vector3 (6, 2, 2), "Turbo", true);
 		ramp = Box ("Ramp", new Vector3 (0, 0.5f, 45), new Vector3 (6, 2, 2), "TurboJump", true);
 		bank = Make ("Bank", new Vector3 (0, 5, -20));
@@ -165,8 +165,7 @@ public static class Scene {
 		virtualButtons.AddComponent<VirtualButtons> ();
 		virtualButtons.SetActive (false);
 		Make ("Controls", Vector3.zero).AddComponent<ControlsCtrl> ().VirtualButtons = virtualButtons;
-		pauseMenu = Make ("PauseMenu", Vector3.zero);
-		var pauseCtrl = pauseMenu.AddComponent<PauseCtrl> ();
+		var pauseCtrl = Make ("PauseMenu", Vector3.zero).AddComponent<PauseCtrl> ();
 		pauseCtrl.pauseScreen = pause;
 		pauseCtrl.VirtualButtons = virtualButtons;
 

@@ -101,12 +101,12 @@ namespace UnityEngine {
 				if (obj is GameObject) {
 					Remove ((GameObject)obj);
 				} else if (!obj.destroyed) {
-					var component = (Component)obj;
-					if (component is Behaviour && ((Behaviour)component).awoken && ((Behaviour)component).runs) {
-						Call ((Behaviour)component, "OnDisable");
+					var behaviour = obj as Behaviour;
+					if (behaviour != null && behaviour.awoken && behaviour.runs) {
+						Call (behaviour, "OnDisable");
 					}
-					component.destroyed = true;
-					component.gameObject.components.Remove (component);
+					obj.destroyed = true;
+					((Component)obj).gameObject.components.Remove ((Component)obj);
 				}
 			}
 		}
