@@ -39,14 +39,15 @@ namespace UnityEngine {
 			Vector3 from = transform.position;
 			Vector3 to = from + motion;
 			Collider hit = null;
-			foreach (Collider c in Physics.Colliders ()) {
+			List<Collider> colliders = Physics.Colliders ();
+			foreach (Collider c in colliders) {
 				if (c.gameObject != gameObject && !c.isTrigger && c.gameObject.tag != "Floor" && c.Overlaps (to, size) && !c.Overlaps (from, size)) {
 					to.x = from.x;
 					to.z = from.z;
 					hit = c;
 				}
 			}
-			Collider floor = Physics.FloorUnder (to, size, from.y - size.y / 2);
+			Collider floor = Physics.FloorUnder (colliders, to, size, from.y - size.y / 2);
 			isGrounded = floor != null;
 			if (isGrounded) {
 				to.y = Physics.Top (floor) + size.y / 2;
@@ -74,7 +75,7 @@ namespace UnityEngine {
 			}
 			velocity.y -= Physics.gravity * Time.deltaTime;
 			Vector3 to = transform.position + velocity * Time.deltaTime;
-			Collider floor = Physics.FloorUnder (to, Vector3.zero, transform.position.y);
+			Collider floor = Physics.FloorUnder (Physics.Colliders (), to, Vector3.zero, transform.position.y);
 			if (floor != null) {
 				to.y = Physics.Top (floor);
 				landed = true;
@@ -102,8 +103,8 @@ namespace UnityEngine {
 		}
 
 		// A floor whose top the box, coming down from oldBottom, has reached.
-		internal static Collider FloorUnder (Vector3 center, Vector3 size, float oldBottom) {
-			foreach (Collider c in Colliders ()) {
+		internal static Collider FloorUnder (List<Collider> colliders, Vector3 center, Vector3 size, float oldBottom) {
+			foreach (Collider c in colliders) {
 				Vector3 d = c.transform.position - center;
 				if (c.gameObject.tag == "Floor" && !c.isTrigger && Mathf.Abs (d.x) * 2 <= size.x + c.size.x && Mathf.Abs (d.z) * 2 <= size.z + c.size.z
 					&& center.y - size.y / 2 <= Top (c) && oldBottom >= Top (c) - 0.01f) {
