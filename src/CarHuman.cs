@@ -197,7 +197,6 @@ public class CarHuman : MonoBehaviour {
 			}
 			
 
-		}
 		
 		
 		
@@ -290,6 +289,7 @@ public class CarHuman : MonoBehaviour {
 		}
 
 		controller.Move(moveDirection * Time.deltaTime);
+		}
 		
 	}
 	

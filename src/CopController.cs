@@ -542,6 +542,7 @@ public class CopController : MonoBehaviour
 			if (this.controller.isGrounded)
 			{
 				base.transform.eulerAngles = new Vector3(0f, this.ang, 0f);
+				this.moveDirection.y = 0f;
 			}
 			else
 			{

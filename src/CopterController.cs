@@ -284,14 +284,14 @@ public class CopterController : MonoBehaviour
 					}
 					// The drift direction is chosen with the same wrap-aware quadrant test,
 					// applied to auxAng versus ang.
-					if (this.ang >= 0f && this.ang <= 90f)
+					if (this.auxAng >= 0f && this.auxAng <= 90f)
 					{
-						if (this.auxAng >= 270f && this.auxAng <= 360f)
+						if (this.ang >= 270f && this.ang <= 360f)
 						{
 							this.driftLeft = true;
 							this.driftRight = false;
 						}
-						else if (this.ang > this.auxAng)
+						else if (this.auxAng > this.ang)
 						{
 							this.driftLeft = true;
 							this.driftRight = false;
@@ -302,14 +302,14 @@ public class CopterController : MonoBehaviour
 							this.driftLeft = false;
 						}
 					}
-					else if (this.ang >= 270f && this.ang <= 360f)
+					else if (this.auxAng >= 270f && this.auxAng <= 360f)
 					{
-						if (this.auxAng >= 0f && this.auxAng <= 90f)
+						if (this.ang >= 0f && this.ang <= 90f)
 						{
 							this.driftRight = true;
 							this.driftLeft = false;
 						}
-						else if (this.ang > this.auxAng)
+						else if (this.auxAng > this.ang)
 						{
 							this.driftLeft = true;
 							this.driftRight = false;
@@ -320,7 +320,7 @@ public class CopterController : MonoBehaviour
 							this.driftLeft = false;
 						}
 					}
-					else if (this.auxAng >= this.ang)
+					else if (this.ang >= this.auxAng)
 					{
 						if (Mathf.Abs(this.ang - this.auxAng) <= 180f)
 						{

@@ -221,6 +221,7 @@ public class GameVar : MonoBehaviour {
 		} else {
 			musicLoop.volume = 0;
 		}
+		musicLoop.pitch = 1;
 		musicLoop.clip = instance.menuMusic;
 		musicLoop.loop = true;
 		musicLoop.Play();

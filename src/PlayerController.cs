@@ -345,13 +345,13 @@ public class PlayerController : MonoBehaviour {
 			auxFly -= Time.deltaTime;
 
 			if(controller.isGrounded) {
+				moveDirection.y = 0;
+
 				if(Input.GetButton("Jump")){
 					moveDirection.y = jumpSpeed;
 				}
 
 				transform.eulerAngles = new Vector3(0, ang, 0);
-
-				moveDirection.y = 0;
 
 				if(isJumping) {
 					auxFly = 0.5f;
@@ -435,8 +435,6 @@ public class PlayerController : MonoBehaviour {
 		if(collider.gameObject.tag == "Turbo") {
 			GameVar.CheckSFXVol( sfxTurbo, true );
 			sfxTurbo.Play();
-			// turboTime is set to 2 just above, so the check for 0 below is never true.
-			turboTime = 2;
 			turboSpeed = turboSpeedMax;
 			if ( turboTime == 0 ) {
 				turboCombo = 0;
@@ -453,6 +451,7 @@ public class PlayerController : MonoBehaviour {
 					ac_06 = true;
 				}
 			}
+			turboTime = 2;
 		} else if( collider.gameObject.tag == "TurboJump") {
 			if(isJumping == false) {
 			GameVar.CheckSFXVol( sfxTurbo, true );
@@ -478,7 +477,7 @@ public class PlayerController : MonoBehaviour {
 				}
 			}
 		} else if(collider.gameObject.tag == "Cop") {
-			if(lives > 0) {
+			if(lives >= 0) {
 				// lives is set to -1 and then decremented to -2, so later hits match none of the
 				// lives branches.
 				lives = -1;

@@ -137,6 +137,8 @@ public class JobTests {
 	public void Job08_HelicopterClimbsChasesAndFires () {
 		Start ();
 		Live ();
+		Scene.cop1.SetActive (false);
+		Scene.cop2.SetActive (false);
 		Do ("wait 3.7", "axis Horizontal 1");
 		Assert.True (Scene.copter.transform.position.y > 0.5f);
 		Do ("wait 2.3");
@@ -204,8 +206,12 @@ public class JobTests {
 		Assert.Equal ("Pause PauseBt", Show ("screens"));
 		Assert.Equal (0, Get<PlayerController> (Scene.player).sfxMotor.volume);
 		string where = Show ("player"), timer = Show ("timer");
+		Transform traffic = Scene.traffic.transform;
+		Vector3 trafficAt = traffic.position, trafficHeading = traffic.eulerAngles;
 		Do ("wait 1");
 		Assert.Equal (where, Show ("player"));
+		Assert.Equal (trafficAt, traffic.position);
+		Assert.Equal (trafficHeading, traffic.eulerAngles);
 		Assert.Equal (timer, Show ("timer"));
 		Do ("send Canvas ClickContinue", "wait 0.1");
 		Assert.Equal ("False (time scale 1)", Show ("paused"));

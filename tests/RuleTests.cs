@@ -54,7 +54,11 @@ public class RuleTests {
 		SignIn ();
 		Live ();
 		Do ("wait 2");
+		Scene.player.transform.position = new Vector3 (0, 0.5f, -20);
+		Assert.True (Until (() => Scene.player.transform.position.z > 26, 4));
 		Assert.DoesNotContain (16929u, GJAPI.Trophies.achieved);
+		Scene.player.transform.position = new Vector3 (0, 0.5f, 20);
+		Do ("wait 0.5");
 		Scene.player.transform.position = new Vector3 (0, 0.5f, 20);
 		Do ("wait 0.5");
 		Assert.DoesNotContain (16929u, GJAPI.Trophies.achieved);
@@ -195,6 +199,24 @@ public class RuleTests {
 	}
 
 	[Fact]
+	public void Helicopter_TurnsThroughNorthTheShortWay () {
+		Start ();
+		Live ();
+		Scene.player.transform.position = new Vector3 (80, 0.5f, -80);
+		var heli = Get<CopterController> (Scene.copter);
+		var mark = new GameObject ("Mark");
+		mark.transform.position = Scene.copter.transform.position + new Vector3 (-100, 0, 20);
+		heli.Player = mark;
+		heli.ReadyForAction ();
+		Assert.True (Until (() => Field<float> (heli, "ang") >= 270 && Field<float> (heli, "ang") <= 300, 5));
+		mark.transform.position = Scene.copter.transform.position + new Vector3 (1, 0, 200);
+		Assert.True (Until (() => Field<float> (heli, "ang") >= 0 && Field<float> (heli, "ang") < 10, 3));
+		Do ("wait 0.3");
+		float facing = Scene.copter.transform.eulerAngles.y;
+		Assert.True (facing < 10 || facing > 350, "facing " + facing);
+	}
+
+	[Fact]
 	public void Traffic_AdvancesOnlyOnItsOwnNextFlagAndWrapsAfterTheLast () {
 		Start ();
 		var car = Get<CarHuman> (Scene.traffic);
@@ -217,6 +239,7 @@ public class RuleTests {
 		Live ();
 		Scene.cop2.transform.position = new Vector3 (0, 0.5f, 16);
 		Assert.True (Until (() => GameVar.gameStatus == GameVar.LOSEGAME, 3));
+		Assert.Equal (GameVar.LOSE_COP, GameVar.loseReason);
 		Assert.Equal (1, Count ("Prota(Clone)"));
 	}
 
