@@ -75,7 +75,7 @@ public class CarHuman : MonoBehaviour {
 			
 			// Dividing by the radians in one degree converts to degrees, and Floor makes them
 			// whole degrees.
-			angRes = Mathf.Floor(Mathf.Atan2(az, ax) / 0.0174532924F);
+			angRes = Mathf.Floor(Mathf.Atan2(az, ax) / Mathf.Deg2Rad);
 			
 			
 			float angFrom = ang;

@@ -345,7 +345,7 @@ public class CopController : MonoBehaviour
 				// Heading to the player in whole degrees, with 0 along +Z and 90 along +X,
 				// matching the sin/cos movement below. Atan2 gives -180..180; negatives are moved
 				// into 0..360 next.
-				targetAngle = Mathf.Floor(Mathf.Atan2(dx, dz) / 0.017453292f);
+				targetAngle = Mathf.Floor(Mathf.Atan2(dx, dz) / Mathf.Deg2Rad);
 				float currentAngle = this.ang;
 				if (currentAngle > 360f)
 				{
@@ -532,8 +532,8 @@ public class CopController : MonoBehaviour
 				}
 			}
 			// Movement follows ang, and vertical velocity is kept so gravity accumulates.
-			float moveX = Mathf.Sin(this.ang * 3.1415927f / 180f) * this.speed;
-			float moveZ = Mathf.Cos(this.ang * 3.1415927f / 180f) * this.speed;
+			float moveX = Mathf.Sin(this.ang * Mathf.PI / 180f) * this.speed;
+			float moveZ = Mathf.Cos(this.ang * Mathf.PI / 180f) * this.speed;
 			this.moveDirection = new Vector3(moveX, this.moveDirection.y, moveZ);
 			// Steering loses 10% each frame before it is added to the heading, on top of the idle
 			// 0.93 decay.

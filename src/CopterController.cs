@@ -144,7 +144,7 @@ public class CopterController : MonoBehaviour
 						distance = Mathf.Sqrt(dz * dz + dx * dx);
 					}
 					// Same 0..360 heading and shortest-turn logic as CopController.
-					targetAngle = Mathf.Floor(Mathf.Atan2(dx, dz) / 0.017453292f);
+					targetAngle = Mathf.Floor(Mathf.Atan2(dx, dz) / Mathf.Deg2Rad);
 					float currentAngle = this.ang;
 					if (currentAngle > 360f)
 					{
@@ -364,8 +364,8 @@ public class CopterController : MonoBehaviour
 					this.driftLeft = (this.driftRight = false);
 					// Moves and faces along the lagging auxAng, not ang, which makes the
 					// helicopter swing wide through turns.
-					float moveX = Mathf.Sin(this.auxAng * 3.1415927f / 180f) * this.speed;
-					float moveZ = Mathf.Cos(this.auxAng * 3.1415927f / 180f) * this.speed;
+					float moveX = Mathf.Sin(this.auxAng * Mathf.PI / 180f) * this.speed;
+					float moveZ = Mathf.Cos(this.auxAng * Mathf.PI / 180f) * this.speed;
 					// The cooldown only counts down while in range, so after leaving range the
 					// next shot waits for the remaining delay.
 					if (distance < this.MinShootDist)
