@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -199,7 +198,7 @@ public class CopController : MonoBehaviour
 			else
 			{
 				CarHuman carHuman = collider.gameObject.GetComponent<CarHuman>();
-				if ((bool)carHuman)
+				if (carHuman)
 				{
 					if (this.lives == 0)
 					{

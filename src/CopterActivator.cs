@@ -12,8 +12,7 @@ public class CopterActivator : MonoBehaviour
 	{
 		if (collider.gameObject.tag == "Player")
 		{
-			CopterController component = this.Copter.GetComponent<CopterController>();
-			component.ReadyForAction();
+			this.Copter.GetComponent<CopterController>().ReadyForAction();
 			base.gameObject.SetActive(false);
 		}
 	}

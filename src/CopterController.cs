@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 /// <summary>
@@ -361,7 +360,7 @@ public class CopterController : MonoBehaviour
 							this.auxAng = this.ang;
 						}
 					}
-					this.driftLeft = (this.driftRight = false);
+					this.driftLeft = this.driftRight = false;
 					// Moves and faces along the lagging auxAng, not ang, which makes the
 					// helicopter swing wide through turns.
 					float moveX = Mathf.Sin(this.auxAng * Mathf.PI / 180f) * this.speed;

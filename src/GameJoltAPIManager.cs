@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 public class GameJoltAPIManager : MonoBehaviour
@@ -15,7 +14,7 @@ public class GameJoltAPIManager : MonoBehaviour
 	/// </summary>
 	private void Awake()
 	{
-		if ((bool)instance)
+		if (instance)
 		{
 			UnityEngine.Object.Destroy(this);
 			return;
@@ -23,10 +22,9 @@ public class GameJoltAPIManager : MonoBehaviour
 		instance = this;
 		UnityEngine.Object.DontDestroyOnLoad(base.gameObject);
 		GJAPI.Init(gameID, privateKey, true, 1);
-		string methodName = "MyMethodToCall";
 		// Asks the web page host to authenticate the user; the host replies by calling
 		// MyMethodToCall on this object's name with "name:token".
-		Application.ExternalCall("GJAPI_AuthUser", base.gameObject.name, methodName);
+		Application.ExternalCall("GJAPI_AuthUser", base.gameObject.name, "MyMethodToCall");
 	}
 
 	private void Start()

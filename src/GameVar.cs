@@ -241,7 +241,7 @@ public class GameVar : MonoBehaviour {
 		} else {
 			instance = this;
 			DontDestroyOnLoad(gameObject);
-			levelCoinMax[0] = 0x0000;
+			levelCoinMax[0] = 0;
 			levelFuelMax[0] = 200f;
 
 			// achievements id

@@ -338,8 +338,6 @@ public class PlayerController : MonoBehaviour {
 			float moveDirX = Mathf.Sin(auxAng * Mathf.PI / 180) * speed;
 			float moveDirZ = Mathf.Cos(auxAng * Mathf.PI / 180) * speed;
 
-			Vector3 positionPlayer = new Vector3(this.transform.position.x,0,this.transform.position.z);
-			positionPlayer += new Vector3(moveDirX,0,moveDirZ);
 			moveDirection = new Vector3(moveDirX, moveDirection.y, moveDirZ );
 
 			auxFly -= Time.deltaTime;
