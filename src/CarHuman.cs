@@ -59,23 +59,22 @@ public class CarHuman : MonoBehaviour {
 	
 	void Update () {
 
-		float ax=0;
-		float az=0;
+		float dz=0;
+		float dx=0;
 
 		float angRes=0;
 
 		if(!GameVar.isPaused){
 
 
-			// The axes are swapped on purpose. Atan2(dx, dz) measures heading from +Z toward +X,
-			// which matches the yaw of eulerAngles.y.
-			ax = Nodes[currentNode].transform.position.z - transform.position.z;
-			az = Nodes[currentNode].transform.position.x - transform.position.x;
+			// Atan2(dx, dz) measures heading from +Z toward +X, which matches the yaw of eulerAngles.y.
+			dz = Nodes[currentNode].transform.position.z - transform.position.z;
+			dx = Nodes[currentNode].transform.position.x - transform.position.x;
 			
 			
 			// Dividing by the radians in one degree converts to degrees, and Floor makes them
 			// whole degrees.
-			angRes = Mathf.Floor(Mathf.Atan2(az, ax) / Mathf.Deg2Rad);
+			angRes = Mathf.Floor(Mathf.Atan2(dx, dz) / Mathf.Deg2Rad);
 			
 			
 			float angFrom = ang;

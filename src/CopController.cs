@@ -207,11 +207,11 @@ public class CopController : MonoBehaviour
 						UnityEngine.Object.Instantiate(this.pow, new Vector3(base.transform.position.x, 2f, base.transform.position.z), Quaternion.identity);
 						this.lives--;
 						this.speed = 0f;
-						Quaternion rotation2 = this.characterDrive.transform.rotation;
-						Vector3 blowPosition2 = this.characterDrive.transform.position;
-						blowPosition2.y = 2f;
+						Quaternion rotation = this.characterDrive.transform.rotation;
+						Vector3 blowPosition = this.characterDrive.transform.position;
+						blowPosition.y = 2f;
 						this.characterDrive.SetActive(false);
-						UnityEngine.Object.Instantiate(this.characterBlow, blowPosition2, rotation2);
+						UnityEngine.Object.Instantiate(this.characterBlow, blowPosition, rotation);
 						this.readyToDie = true;
 					}
 					else if (this.lives >= 1)

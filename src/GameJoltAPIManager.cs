@@ -45,13 +45,13 @@ public class GameJoltAPIManager : MonoBehaviour
 		// anything after them is dropped.
 		if (response.Length > 6)
 		{
-			string[] array = response.Split(':');
-			if (array.Length < 2)
+			string[] parts = response.Split(':');
+			if (parts.Length < 2)
 			{
 				return;
 			}
-			string usrName = array[0];
-			string usrToken = array[1];
+			string usrName = parts[0];
+			string usrToken = parts[1];
 			GJAPI.Users.Verify(usrName, usrToken);
 		}
 	}

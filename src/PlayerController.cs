@@ -107,9 +107,9 @@ public class PlayerController : MonoBehaviour {
 		moveDirection.y = 4;
 		speed = speedMax / 2;
 
-		var a = playerObject3D.transform.localEulerAngles;
-		a.x = -45;
-		playerObject3D.transform.localEulerAngles = a;
+		var angles = playerObject3D.transform.localEulerAngles;
+		angles.x = -45;
+		playerObject3D.transform.localEulerAngles = angles;
 	}
 
 	private void UpdateMiniEscape() {
@@ -145,11 +145,11 @@ public class PlayerController : MonoBehaviour {
 					secAux = "0";
 				}
 				
-				string miniAux = string.Empty;
+				string miliAux = string.Empty;
 				if ( GameVar.mili < 100) {
-					miniAux = "0";
+					miliAux = "0";
 					if( GameVar.mili < 10) {
-						miniAux = "00";
+						miliAux = "00";
 					}
 				}
 
@@ -187,7 +187,7 @@ public class PlayerController : MonoBehaviour {
 				}
 
 
-				timerGUI.text = minAux + GameVar.minutes.ToString() + ":" + secAux + GameVar.secs.ToString() + ":" + miniAux + ((int)GameVar.mili);
+				timerGUI.text = minAux + GameVar.minutes.ToString() + ":" + secAux + GameVar.secs.ToString() + ":" + miliAux + ((int)GameVar.mili);
 
 				if(speed < (speedMax + turboSpeed) && controller.isGrounded) {
 					speed += 8 * Time.deltaTime;
@@ -354,9 +354,9 @@ public class PlayerController : MonoBehaviour {
 				if(isJumping) {
 					auxFly = 0.5f;
 					isJumping = false;
-					var b2 = playerObject3D.transform.eulerAngles;
-					b2.x = 0;
-					playerObject3D.transform.eulerAngles = b2;
+					var angles = playerObject3D.transform.eulerAngles;
+					angles.x = 0;
+					playerObject3D.transform.eulerAngles = angles;
 				}
 
 			} else {
@@ -458,9 +458,9 @@ public class PlayerController : MonoBehaviour {
 			turboSpeed = turboSpeedMax;
 			isJumping = true;
 			moveDirection.y = jumpSpeed;
-			var b = playerObject3D.transform.localEulerAngles;
-			b.x = -45;
-			playerObject3D.transform.localEulerAngles = b;
+			var angles = playerObject3D.transform.localEulerAngles;
+			angles.x = -45;
+			playerObject3D.transform.localEulerAngles = angles;
 				// A ramp taken within 0.5 s of the last landing extends the fly combo. Two in a
 				// row unlock trophy 6.
 				if ( auxFly <= 0 ) {
@@ -485,10 +485,10 @@ public class PlayerController : MonoBehaviour {
 				GameVar.canGO = false;
 				GameVar.gameStatus = GameVar.LOSEGAME;
 				var rot = characterDrive.transform.rotation;
-				var posA = characterDrive.transform.position;
-				posA.y = 2;
+				var blowPosition = characterDrive.transform.position;
+				blowPosition.y = 2;
 				characterDrive.SetActive(false);
-				Instantiate(characterBlow, posA, rot);
+				Instantiate(characterBlow, blowPosition, rot);
 				GameVar.CheckSFXVol( sfxCaida, true );
 				sfxCaida.Play();
 				GameVar.loseReason = GameVar.LOSE_COP;
@@ -508,10 +508,10 @@ public class PlayerController : MonoBehaviour {
 			GameVar.canGO = false;
 			GameVar.gameStatus = GameVar.LOSEGAME;
 			var rot = characterDrive.transform.rotation;
-			var posA = characterDrive.transform.position;
-			posA.y = 2;
+			var blowPosition = characterDrive.transform.position;
+			blowPosition.y = 2;
 			characterDrive.SetActive(false);
-			Instantiate(characterBlow, posA, rot);
+			Instantiate(characterBlow, blowPosition, rot);
 			GameVar.CheckSFXVol( sfxCaida, true );
 			sfxCaida.Play();
 			GameVar.loseReason = GameVar.LOSE_CRASH;
@@ -543,10 +543,10 @@ public class PlayerController : MonoBehaviour {
 				GameVar.canGO = false;
 				GameVar.gameStatus = GameVar.LOSEGAME;
 				var rot = characterDrive.transform.rotation;
-				var posA = characterDrive.transform.position;
-				posA.y = 2;
+				var blowPosition = characterDrive.transform.position;
+				blowPosition.y = 2;
 				characterDrive.SetActive(false);
-				Instantiate(characterBlow, posA, rot);
+				Instantiate(characterBlow, blowPosition, rot);
 				GameVar.CheckSFXVol( sfxCaida, true );
 				sfxCaida.Play();
 				GameVar.loseReason = GameVar.LOSE_CRASH;
